@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace PdfToVector
+{
+    //**************************************************************
+    /// <summary>
+    /// Defines the Close, Fill and Stroke operators.
+    /// </summary>
+    public class PdfCloseFillStrokeOperator : PdfOperator
+    {
+        //**************************************************************
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="oprtr">the PDF operator</param>
+        /// <param name="operands">the operands of the PDF operator</param>
+        public PdfCloseFillStrokeOperator(PdfBase oprtr, List<PdfBase> operands)
+            : base(oprtr, operands)
+        {
+        }
+
+        public override void Execute(PdfOperatorsInterpreter interpreter)
+        {
+            interpreter.ClosePath();
+            interpreter.TransformPaths();
+            interpreter.FillPaths();
+            interpreter.StrokePaths();
+            interpreter.CreateNewPaths(true);
+        }
+    }
+}

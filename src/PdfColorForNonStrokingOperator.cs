@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PdfToVector
+{
+    //**************************************************************
+    /// <summary>
+    /// Defines the Set Non-Stroking Color operator.
+    /// </summary>
+    public class PdfColorForNonStrokingOperator : PdfOperator
+    {
+        //**************************************************************
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="oprtr">the PDF operator</param>
+        /// <param name="operands">the operands of the PDF operator</param>
+        public PdfColorForNonStrokingOperator(PdfBase oprtr, List<PdfBase> operands)
+            : base(oprtr, operands)
+        {
+        }
+
+        public override void Execute(PdfOperatorsInterpreter interpreter)
+        {
+            interpreter.SetColor(
+                PdfColor.SetColor(PdfColor.VerifyColors(GetNumbers.ToArray())),
+                false);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Sets the word spacing in the interpreter's current text state from the operator's single numeric
+ * operand.
+ */
+using System.Collections.Generic;
+
+namespace PdfToVector
+{
+    public class PdfTextWorkSpacingOperator : PdfOperator
+    {
+        public PdfTextWorkSpacingOperator(PdfBase oprtr, List<PdfBase> operands) : base(oprtr, operands)
+        {
+
+        }
+
+        public override void Execute(PdfOperatorsInterpreter interpreter)
+        {
+            // Operands[0] must exist, or the list indexer throws.
+            interpreter.GraphicsState.TextState.WordSpacing = Operands[0].ToNumber;
+        }
+    }
+}
