@@ -50,7 +50,7 @@ namespace PdfToVector
             {
                 case 90:
                     GraphicsState.TransformationMatrix = new PdfTransformationMatrix(new double[] { 0, -1, 1, 0,
-                        0, 0 }).Translate(-cropBox.Bottom, cropBox.Left);
+                        0, 0 }).Translate(-cropBox.Bottom, cropBox.Right);
                     break;
                 case 180:
                     GraphicsState.TransformationMatrix = new PdfTransformationMatrix(new double[] { -1, 0, 0, -1,
@@ -58,7 +58,7 @@ namespace PdfToVector
                     break;
                 case 270:
                     GraphicsState.TransformationMatrix = new PdfTransformationMatrix(new double[] { 0, 1, -1, 0,
-                        0, 0 }).Translate(cropBox.Top, -cropBox.Right);
+                        0, 0 }).Translate(cropBox.Top, -cropBox.Left);
                     break;
                 default:
                     GraphicsState.TransformationMatrix = new PdfTransformationMatrix(new double[] { 1, 0, 0, 1,
