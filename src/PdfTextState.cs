@@ -52,6 +52,7 @@ namespace PdfToVector
             res.FontSize = this.FontSize;
             res.CharacterSpacing = this.CharacterSpacing;
             res.WordSpacing = this.WordSpacing;
+            res.TextRenderingMode = this.TextRenderingMode;
             return res;
         }
         #endregion

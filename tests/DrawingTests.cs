@@ -96,7 +96,7 @@ namespace PdfToVector.Tests
                 "BT /F1 10 Tf 14 TL 10 40 Td (L1) Tj T* (L2) Tj (L3) ' 0 -14 TD (L4) Tj ET " +
                 "BT /F1 10 Tf 1 0 0 1 100 80 Tm 2 Tc [(XY)] TJ 0 Tc ET " +
                 "BT /F1 10 Tf 100 60 Td 5 Tw [(A B) -1000 (C)] TJ 0 Tw ET " +
-                "BT /F1 10 Tf 3 Tr 150 90 Td (Hidden) Tj 0 Tr ET " +
+                "BT /F1 10 Tf 3 Tr 150 90 Td (Hidden) Tj ET q Q BT 150 90 Td (Hidden) Tj 0 Tr ET " +
                 "BT /F2 10 Tf 0 1 -1 0 150 60 Tm (\\000\\001\\000\\002) Tj (\\000\\003\\000\\005) Tj ET " +
                 "BT /F2 10 Tf 170 80 Td [<0024> -2000 <0025>] TJ ET", Fonts, "/MediaBox [0 0 200 100]", FontObjects);
 
