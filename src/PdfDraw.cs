@@ -147,9 +147,10 @@ namespace PdfToVector
             }
         }
 
-        private bool SkipElement(PdfOperatorsInterpreter interpreter)
+        private bool SkipElement(PdfOperatorsInterpreter interpreter, bool stroking)
         {
-            if (!interpreter.ConvertWhiteElements && interpreter.GraphicsState.NonStrokingColor.ToArgb() == Color.White.ToArgb())
+            Color col = stroking ? interpreter.GraphicsState.StrokingColor : interpreter.GraphicsState.NonStrokingColor;
+            if (!interpreter.ConvertWhiteElements && col.ToArgb() == Color.White.ToArgb())
                 return true;
             return false;
         }
@@ -229,7 +230,7 @@ namespace PdfToVector
         }
         private vdFigure DrawFigure(PdfOperatorsInterpreter interpreter, PdfPath path, bool fillPath)
         {
-            if (SkipElement(interpreter))
+            if (SkipElement(interpreter, !fillPath))
                 return null;
             vdFigure fig = null;
             bool isBezier= false;
@@ -301,7 +302,7 @@ namespace PdfToVector
         
         public void Addtext(PdfOperatorsInterpreter interpreter, string text, double offset)
         {
-            if (SkipElement(interpreter))
+            if (SkipElement(interpreter, false))
                 return;
             if (interpreter.GraphicsState.TextState.TextRenderingMode == 3)
                 return;

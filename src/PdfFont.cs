@@ -71,14 +71,14 @@ namespace PdfToVector
                             if (pdfBase.IsArray)
                             {
                                 foreach (PdfBase pdfWidth in pdfBase.ToArray)
-                                    m_WidthsList.Add(cidIndx++, pdfWidth.ToNumber);
+                                    m_WidthsList[cidIndx++] = pdfWidth.ToNumber;
                             }
                             cidIndx = -1;
                         }
                     else
                     {
                         for (int c = cidIndx; c <= lastCid; c++)
-                            m_WidthsList.Add(c, pdfBase.ToNumber);
+                            m_WidthsList[c] = pdfBase.ToNumber;
                         cidIndx = -1;
                         lastCid = -1;
                     }
@@ -232,6 +232,12 @@ namespace PdfToVector
         {
             string actualStart = "<";
             string actualEnd = ">";
+            // An array of destinations is given whole, its strings still in their brackets
+            if (checkForBrackets && str.TrimStart().StartsWith("["))
+            {
+                actualStart = "[";
+                actualEnd = "]";
+            }
             ilStandardLIB.StrUpToToken(ref str, actualStart);
             string s = ilStandardLIB.StrUpToToken(ref str, actualEnd);
             return s;
@@ -268,10 +274,11 @@ namespace PdfToVector
                             Int32 from = Convert.ToInt32(GetStr(ref cmap, false), 16);
                             string to = ucode.GetString(Utils.HexToBytes(GetStr(ref cmap, false)));
                             int iTo = to == "" ? 0 : to[0];
-                            if (!m_CMap.ContainsKey(from) && !m_CMapInt.ContainsKey(iTo))
+                            if (!m_CMap.ContainsKey(from))
                             {
                                 m_CMap.Add(from, to);
-                                m_CMapInt.Add(iTo, (Int32)from);
+                                if (!m_CMapInt.ContainsKey(iTo))
+                                    m_CMapInt.Add(iTo, (Int32)from);
                             }
                         }
                         else
@@ -279,15 +286,20 @@ namespace PdfToVector
                             /* Iterate over the cmap tables bfranges only */
                             Int32 from = Convert.ToInt32(GetStr(ref cmap, false), 16);
                             Int32 to = Math.Min(Convert.ToInt32(GetStr(ref cmap, false), 16), MaxCharCode);
-                            byte[] bfString = Utils.HexToBytes(GetStr(ref cmap, true));
+                            string[] bfStrings = GetStr(ref cmap, true).Split(new char[] { '<', '>', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                            byte[] bfString = new byte[0];
                             for (Int32 c = from; c <= to; c++)
                             {
+                                // An array gives each code its own string
+                                if (c - from < bfStrings.Length)
+                                    bfString = Utils.HexToBytes(bfStrings[c - from]);
                                 string bstr = ucode.GetString(bfString);
                                 int iTo = bstr == "" ? 0 : bstr[0];
-                                if (!m_CMap.ContainsKey(c) && !m_CMapInt.ContainsKey(iTo))
+                                if (!m_CMap.ContainsKey(c))
                                 {
                                     m_CMap.Add(c, bstr);
-                                    m_CMapInt.Add(iTo, c);
+                                    if (!m_CMapInt.ContainsKey(iTo))
+                                        m_CMapInt.Add(iTo, c);
                                 }
 
                                 // Increment the Hex value by 1 for the next entry => <0001>
@@ -316,7 +328,7 @@ namespace PdfToVector
             for (int i = 0; i < str.Count; i++)
             {
                 byte[] strBytes = str[i];
-                int iBytes = strBytes[0];
+                int iBytes = BitConverter.ToChar(strBytes, 0);
                 if (useMap && m_CMap.ContainsKey(iBytes))
                     mappedString += m_CMap[iBytes];
                 else
@@ -349,7 +361,7 @@ namespace PdfToVector
             for (int i = 0; i < data.Count; i++)
             {
                 char c = BitConverter.ToChar(data[i], 0);
-                Int32 iEncoding = Convert.ToInt16(c);
+                Int32 iEncoding = Convert.ToInt32(c);
                 double width;
                 if (!IsSimpleFont)  // Need To Map Back To CID
                 {

@@ -133,7 +133,7 @@ namespace PdfToVector
          /// <param name="operatorCode">code of non implemented operator</param>
         public void AddNIOperator(string operatorCode)
         {
-            if (NIOperatorTypes.IndexOf(operatorCode) < 0)
+            if ((NIOperatorTypes + ";").IndexOf(";" + operatorCode + ";") < 0)
                 NIOperatorTypes = NIOperatorTypes + ";" + operatorCode;
         }
 

@@ -1,5 +1,5 @@
 /*
- * Holds a real number, written out in the general numeric format.
+ * Holds a real number, written out as a PDF number: fixed notation with a period.
  */
 namespace PdfToVector
 {
@@ -9,8 +9,9 @@ namespace PdfToVector
 
         public override string ToString()
         {
-            // "G" gives the shorter of fixed or exponent notation, for example 0.5 as "0.5".
-            return RealValue.ToString("G");
+            // Fixed notation with a period whatever the culture, for example 0.5 as "0.5" and 1E-05 as
+            // "0.00001".
+            return RealValue.ToString("0.###############", NFI.DecSep);
         }
 
         public PdfReal(double RealValue)

@@ -43,13 +43,17 @@ namespace PdfToVector
             {
                 char ch = strText[i];
                 // Only \n, \r, \( and \) are folded into one character, with i skipping the
-                // escaped one. Any other backslash is kept as its own character.
-                if (ch == '\\' && i < strText.Length - 1 && "nr()".IndexOf(strText[i + 1]) >= 0)
+                // escaped one; \\ is kept as its two backslashes for PdfText.GetText, with i skipping
+                // the second. The closing delimiter is never escaped. Any other backslash is kept as its own
+                // character.
+                if (ch == '\\' && i < strText.Length - 2 && "nr()\\".IndexOf(strText[i + 1]) >= 0)
                 {
                     if (strText[i + 1] == 'n')
                         ch = '\n';
                     else if (strText[i + 1] == 'r')
                         ch = '\r';
+                    else if (strText[i + 1] == '\\')
+                        text.Add(BitConverter.GetBytes(ch));
                     else
                         ch = strText[i + 1];
                     i++;

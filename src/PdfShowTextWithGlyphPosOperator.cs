@@ -57,12 +57,18 @@ namespace PdfToVector
                     for (int i = 1; i < strText.Length - 1; i++)
                     {
                         char ch = strText[i];
-                        if (ch == '\\' && i < strText.Length - 1 && "nr()".IndexOf(strText[i + 1]) >= 0)
+                        if (ch == '\\' && i < strText.Length - 2 && "nr()\\".IndexOf(strText[i + 1]) >= 0)
                         {
                             if (strText[i + 1] == 'n')
                                 ch = '\n';
                             else if (strText[i + 1] == 'r')
                                 ch = '\r';
+                            else if (strText[i + 1] == '\\')
+                            {
+                                m_Text.Add(BitConverter.GetBytes(ch));
+                                m_Offsets.Add(offset);
+                                offset = 0;
+                            }
                             else
                                 ch = strText[i + 1];
                             i++;

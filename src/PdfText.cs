@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using ilLIB = ILVSLib.ilLIB;
 
 namespace PdfToVector
@@ -266,8 +267,10 @@ namespace PdfToVector
             }
             else
             {
-                res = txt;
-                res = res.Replace("\\", "");
+                // The escapes the show-text operators leave: \ddd is an octal character code, and before
+                // any other character, a backslash among them, the backslash is dropped
+                res = Regex.Replace(txt, @"\\(?:([0-7]{1,3})|(.))", m => m.Groups[1].Success ?
+                    ((char)Convert.ToInt32(m.Groups[1].Value, 8)).ToString() : m.Groups[2].Value, RegexOptions.Singleline);
             }
             return res;
         }
@@ -297,7 +300,7 @@ namespace PdfToVector
                         if ((s1[i] >= '0') && (s1[i] <= '7'))
                         {
                             s2 += s1.Substring(i, 1);
-                            if (s2.Length == 3)
+                            if (s2.Length + str.Length - s1.Length == 3)
                                 break;
                         }
                         else

@@ -17,7 +17,7 @@ namespace PdfToVector
         {
             get
             {
-                var mat = new PdfTransformationMatrix(new double[] { FontSize * 100, 0, 0, FontSize, 0, 0});
+                var mat = new PdfTransformationMatrix(new double[] { FontSize, 0, 0, FontSize, 0, 0});
                 return mat.Multiply(TextMatrix);
             }
         }

@@ -170,7 +170,7 @@ namespace PdfToVector
             double y1 = Operands[1].ToNumber;
             double x2 = x1 + Operands[2].ToNumber;
             double y2 = y1 + Operands[3].ToNumber;
-            if (interpreter.CurrentPath == null)
+            if (interpreter.CurrentPath == null || interpreter.CurrentPath.Parts.Count > 0)
                 interpreter.Paths.Add(new PdfPath(new VectorDraw.Geometry.gPoint(x1, y1)));
             else
                 interpreter.CurrentPath.StartPoint = new VectorDraw.Geometry.gPoint(x1, y1);

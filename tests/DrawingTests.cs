@@ -4,6 +4,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using ILVSLib;
@@ -22,7 +23,8 @@ namespace PdfToVector.Tests
             "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
             "<< /Type /Font /Subtype /Type0 /BaseFont /Arial /DescendantFonts [7 0 R] /ToUnicode 8 0 R >>",
             "<< /Type /Font /Subtype /CIDFontType2 /BaseFont /Arial /W [1 [500 600]] >>",
-            PdfFile.Stream("2 beginbfchar\n<0001> <0041>\n<0002> <0042>\nendbfchar\n1 beginbfrange\n<0003> <0005> <0061>\nendbfrange") };
+            PdfFile.Stream("4 beginbfchar\n<0001> <0041>\n<0002> <0042>\n<0006> <0041>\n<000A> <0051>\nendbfchar\n" +
+                "2 beginbfrange\n<0007> <0008> [<0058> <005A>]\n<0003> <0005> <0061>\nendbfrange") };
 
         static string Describe(vdFigure fig)
         {
@@ -47,7 +49,8 @@ namespace PdfToVector.Tests
                 "q 2 0 0 2 0 0 cm 0 0 1 RG 1 1 m 5 1 l S Q 0 1 0 SC 10 10 m 20 10 l 20 20 l h S " +
                 "10 30 m 20 40 30 40 40 30 c S 50 30 m 60 40 70 30 v S 80 30 m 90 40 100 30 y s " +
                 "0.5 g 10 50 20 10 re f 1 0 0 RG 0 1 0 rg 100 50 20 10 re B 140 50 m 160 50 l n " +
-                "/OC /OC1 BDC 0 G 10 80 m 30 80 l S EMC 0 0 1 sc 0 0 m 1 0 l 1 1 l F",
+                "/OC /OC1 BDC 0 G 10 80 m 30 80 l S EMC 0 0 1 sc 0 0 m 1 0 l 1 1 l F " +
+                "1 0 0 RG 130 10 m 150 10 l 160 10 5 5 re S",
                 "/Properties << /OC1 5 0 R >>", "/MediaBox [0 0 200 100]", "<< /Name (Walls) >>");
 
             Assert.Equal(new[] {
@@ -60,7 +63,9 @@ namespace PdfToVector.Tests
                 "vdPolyhatch alc0_Fill 255,0,0 0,255,0 100,50 120,50 120,60 100,60 100,50",
                 "vdPolyline alc0 255,0,0 100,50 120,50 120,60 100,60 100,50",
                 "vdPolyline Walls SetWhiteOrBlackToContrast 10,80 30,80",
-                "vdPolyhatch alc0_Fill SetWhiteOrBlackToContrast 0,0,255 0,0 1,0 1,1" }, Draw(page));
+                "vdPolyhatch alc0_Fill SetWhiteOrBlackToContrast 0,0,255 0,0 1,0 1,1",
+                "vdPolyline alc0 255,0,0 130,10 150,10",
+                "vdPolyline alc0 255,0,0 160,10 165,10 165,15 160,15 160,10" }, Draw(page));
         }
 
         [Theory]
@@ -98,7 +103,9 @@ namespace PdfToVector.Tests
                 "BT /F1 10 Tf 100 60 Td 5 Tw [(A B) -1000 (C)] TJ 0 Tw ET " +
                 "BT /F1 10 Tf 3 Tr 150 90 Td (Hidden) Tj ET q Q BT 150 90 Td (Hidden) Tj 0 Tr ET " +
                 "BT /F2 10 Tf 0 1 -1 0 150 60 Tm (\\000\\001\\000\\002) Tj (\\000\\003\\000\\005) Tj ET " +
-                "BT /F2 10 Tf 170 80 Td [<0024> -2000 <0025>] TJ ET", Fonts, "/MediaBox [0 0 200 100]", FontObjects);
+                "BT /F2 10 Tf 170 80 Td [<0024> -2000 <0025>] TJ ET " +
+                "BT /F2 10 Tf 10 90 Td (\\000\\006\\000\\007\\000\\010\\000\\0123) Tj ET " +
+                "BT /F1 10 Tf 60 20 Td (Caf\\351 C:\\\\new a\\\\) Tj [(b\\\\)] TJ [<FEFFAC00>] TJ ET", Fonts, "/MediaBox [0 0 200 100]", FontObjects);
 
             Assert.Equal(new[] {
                 "a(b)c (10,80) 12 0",
@@ -106,7 +113,8 @@ namespace PdfToVector.Tests
                 "X (100,80) 10 0", "Y (108.67,80) 10 0",
                 "A B (100,60) 10 0", "C (131.12,60) 10 0",
                 "ABac (150,60) 10 90",
-                "A (170,80) 10 0", "B (195,80) 10 0" }, Draw(page));
+                "A (170,80) 10 0", "B (195,80) 10 0",
+                "AXZQ3 (10,90) 10 0", "Caf\u00e9 C:\\new a\\b\\\uac00 (60,20) 10 0" }, Draw(page));
         }
 
         [Fact]
@@ -152,21 +160,24 @@ namespace PdfToVector.Tests
         [Fact]
         public void DeveloperModeLogsAFaultyOperatorInsteadOfThrowing()
         {
-            PdfPage page = PdfFile.Page("0 0 m 10 10 l S 1 2 re 20 20 m 30 30 l S");
+            PdfPage page = PdfFile.Page("0 0 m 10 10 l S 1 2 re 0.00001 20.5 m 30 30 l S");
             Assert.ThrowsAny<ArgumentException>(() => PdfFile.Draw(page));
 
             ilLIB.DevMode = true;
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             try
             {
                 PdfOperatorsInterpreter log = null;
                 Assert.Equal(2, PdfFile.Draw(page, interpreter => log = interpreter).Count);
                 Assert.Equal("4:PdfRectangleOperator(1, 2) //re", log.Operators[3]);
                 Assert.StartsWith("Exception >>>>>>>>>>> 4:", log.Operators[4]);
-                Assert.Equal("5:PdfMoveToOperator(20, 20) //m", log.Operators[5]);
+                Assert.Equal("5:PdfMoveToOperator(0.00001, 20.5) //m", log.Operators[5]);
             }
             finally
             {
                 ilLIB.DevMode = false;
+                CultureInfo.CurrentCulture = culture;
             }
         }
 
@@ -197,11 +208,13 @@ namespace PdfToVector.Tests
         [Fact]
         public void SkipsWhiteElementsUnlessAsked()
         {
-            PdfPage page = PdfFile.Page("1 g 0 0 m 10 0 l S 0 0 10 10 re f BT /F1 10 Tf (w) Tj ET", Fonts, "/MediaBox [0 0 200 100]", FontObjects);
+            PdfPage page = PdfFile.Page("1 g 1 G 0 0 m 10 0 l S 0 0 10 10 re f BT /F1 10 Tf (w) Tj ET", Fonts, "/MediaBox [0 0 200 100]", FontObjects);
 
             Assert.Empty(Draw(page));
             Assert.Equal(new[] { "vdPolyline alc0 SetWhiteOrBlackToContrast 0,0 10,0", "w (0,0) 10 0" },
                 Draw(page, interpreter => interpreter.ConvertWhiteElements = true));
+            // A dark stroke is drawn under a white fill colour.
+            Assert.Single(Draw(PdfFile.Page("1 g 0 0 m 10 0 l S")));
         }
 
         [Fact]
