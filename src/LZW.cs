@@ -49,7 +49,7 @@ namespace PdfToVector
                 // read.
                 while (Bits_In_buffer <= 16 && c < ReadBuffer.Length)		//16 bit number.
                 {
-                    Bit_Buffer = (Bit_Buffer << 8) | (byte)ReadBuffer[c++];
+                    Bit_Buffer = (Bit_Buffer << 8) | ReadBuffer[c++];
                     Bits_In_buffer += 8;
                 }
 

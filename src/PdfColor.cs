@@ -32,7 +32,6 @@ namespace PdfToVector
         }
         private static Color FromCMYK(double[] cmyk)
         {
-            Color tcolor = new Color();
             double fRed = 255 * (1 - cmyk[0]) * (1 - cmyk[3]);
             double fGreen = 255 * (1 - cmyk[1]) * (1 - cmyk[3]);
             double fBlue = 255 * (1 - cmyk[2]) * (1 - cmyk[3]);
@@ -48,8 +47,7 @@ namespace PdfToVector
             iBlue = (iBlue > 255 ? 255 : iBlue);
             iBlue = (iBlue < 0 ? 0 : iBlue);
             
-            tcolor = Color.FromArgb(255, iRed, iGreen, iBlue);
-            return tcolor;
+            return Color.FromArgb(255, iRed, iGreen, iBlue);
         }
     }
 }

@@ -140,10 +140,7 @@ namespace PdfToVector
         private PdfBase[] GetWidths()
         {
             if (IsSimpleFont)
-            {
-                PdfBase[] pdfBase = FontDict.GetValue("Widths").ToArray;
-                return pdfBase;
-            }
+                return FontDict.GetValue("Widths").ToArray;
 
             PdfBase[] descendantFont = FontDict.GetValue("DescendantFonts").ToArray;
             if (descendantFont != null && descendantFont.Length == 1)
@@ -239,8 +236,7 @@ namespace PdfToVector
                 actualEnd = "]";
             }
             ilStandardLIB.StrUpToToken(ref str, actualStart);
-            string s = ilStandardLIB.StrUpToToken(ref str, actualEnd);
-            return s;
+            return ilStandardLIB.StrUpToToken(ref str, actualEnd);
         }
 
         private void BuildCMap()
@@ -278,7 +274,7 @@ namespace PdfToVector
                             {
                                 m_CMap.Add(from, to);
                                 if (!m_CMapInt.ContainsKey(iTo))
-                                    m_CMapInt.Add(iTo, (Int32)from);
+                                    m_CMapInt.Add(iTo, from);
                             }
                         }
                         else
@@ -339,10 +335,10 @@ namespace PdfToVector
 
         public static int OctalToDecimal(string octal)
         {
-            int octalLenght = octal.Length;
+            int octalLength = octal.Length;
             double dDecimalResult = 0;
-            for (int i = 0; i < octalLenght; i++)
-                dDecimalResult += ((byte)octal[i] - 48) * Math.Pow(8, octalLenght - i - 1);
+            for (int i = 0; i < octalLength; i++)
+                dDecimalResult += ((byte)octal[i] - 48) * Math.Pow(8, octalLength - i - 1);
             return (int)dDecimalResult;
         }
 

@@ -176,13 +176,13 @@ namespace PdfToVector
                 interpreter.CurrentPath.StartPoint = new VectorDraw.Geometry.gPoint(x1, y1);
 
             interpreter.CurrentPath.AddLineSegment(
-                new VectorDraw.Geometry.gPoint(new VectorDraw.Geometry.gPoint(x2, y1)));
+                new VectorDraw.Geometry.gPoint(x2, y1));
             interpreter.CurrentPath.AddLineSegment(
-                new VectorDraw.Geometry.gPoint(new VectorDraw.Geometry.gPoint(x2, y2)));
+                new VectorDraw.Geometry.gPoint(x2, y2));
             interpreter.CurrentPath.AddLineSegment(
-                new VectorDraw.Geometry.gPoint(new VectorDraw.Geometry.gPoint(x1, y2)));
+                new VectorDraw.Geometry.gPoint(x1, y2));
             interpreter.CurrentPath.AddLineSegment(
-                new VectorDraw.Geometry.gPoint(new VectorDraw.Geometry.gPoint(x1, y1)));
+                new VectorDraw.Geometry.gPoint(x1, y1));
         }
     }
     public class PdfRestoreGraphicsStateOperator : PdfOperator

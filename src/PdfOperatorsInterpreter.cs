@@ -292,7 +292,7 @@ namespace PdfToVector
                 int sr = m_vdDoc.ActiveLayOut.Entities.Count;
                 int k = 1;
                 for (; k <= Math.Min(PathsFiguresAdded, sr); k++)
-                    ((VectorDraw.Professional.vdObjects.vdPrimary)m_vdDoc.ActiveLayOut.Entities[sr - k]).Deleted = true;
+                    m_vdDoc.ActiveLayOut.Entities[sr - k].Deleted = true;
                 PathsFiguresAdded = 0;
             }
         }
@@ -431,10 +431,8 @@ namespace PdfToVector
             if (data == null || data.Count == 0)
                 return;
 
-            string text = "";
-
             // get the text to display via MapString
-            text = GraphicsState.TextState.Font.MapString(data, !isHex);
+            string text = GraphicsState.TextState.Font.MapString(data, !isHex);
 
             // get the text via PdfText.GetText
             if (!isHex)

@@ -69,8 +69,7 @@ namespace PdfToVector
         {
             get
             {
-                var mb = Dictionary.GetValue("/MediaBox").ToRectangle;
-                return mb;
+                return Dictionary.GetValue("/MediaBox").ToRectangle;
             }
         }
         public  PdfRectangle CropBox
@@ -78,8 +77,7 @@ namespace PdfToVector
             get
             {
                 // A page without its own /CropBox uses its MediaBox.
-                var cb = Dictionary.GetValue("/CropBox").ToRectangle ?? MediaBox;
-                return cb;
+                return Dictionary.GetValue("/CropBox").ToRectangle ?? MediaBox;
             }
         }
 
@@ -109,7 +107,6 @@ namespace PdfToVector
                 {
                     foreach (var pair in m_Resources.GetValue("/Properties").ToDictionary.DictValue)
                     {
-                        string key = pair.Key;
                         // Only entries that are indirect references are resolved; direct values
                         // are skipped.
                         PdfRef v = pair.ObjValue as PdfRef;

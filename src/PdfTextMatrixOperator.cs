@@ -22,8 +22,7 @@ namespace PdfToVector
         {
             // GetNumbers is all-or-nothing: if any operand is not a number, the array passed here
             // is empty, not partial.
-            var m = new PdfTransformationMatrix(GetNumbers.ToArray());
-            interpreter.SetTextMatrix(m);
+            interpreter.SetTextMatrix(new PdfTransformationMatrix(GetNumbers.ToArray()));
 
         }
     }

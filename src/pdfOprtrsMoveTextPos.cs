@@ -44,7 +44,6 @@ namespace PdfToVector
 
         public override void Execute(PdfOperatorsInterpreter interpreter)
         {
-            interpreter.GraphicsState.TextState.Leading = Operands[0].ToNumber;
             double xOffSet = Operands[0].ToNumber;
             double yOffSet = Operands[1].ToNumber;
 
