@@ -1,6 +1,6 @@
 /*
- * Jobs 1 and 2: opening a PDF into its pages and reading their operators, and the parser and
- * filter rules they rest on.
+ * Opening a PDF into its pages and reading their operators, and the parser and filter rules
+ * they rest on.
  */
 using System;
 using System.Linq;

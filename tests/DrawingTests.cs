@@ -1,5 +1,5 @@
 /*
- * Jobs 3 to 8 run as the calling program runs them: a PdfDocument opened from a file, each page
+ * Drawing runs as the calling program runs it: a PdfDocument opened from a file, each page
  * converted by a PdfOperatorsInterpreter into a drawing; then the rules the drawing rests on.
  */
 using System;
