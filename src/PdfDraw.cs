@@ -323,22 +323,22 @@ namespace PdfToVector
             if (!IsInside(interpreter, pts))
                 return;
 
-            vdText pt;
-            if (offset == 0 && (pt = AppendToText(pts[0])) != null)
-                pt.TextString += text;
+            vdText txt;
+            if (offset == 0 && (txt = AppendToText(pts[0])) != null)
+                txt.TextString += text;
             else
             {
-                pt = new vdText(m_vdDoc);
-                pt.SetUnRegisterDocument(m_vdDoc);
-                pt.setDocumentDefaults();
-                pt.Layer = GetLayer(interpreter, CurLayerName);
-                pt.TextString = text;
-                pt.Height = height;
-                pt.InsertionPoint = pts[0];
-                pt.Rotation = TextAngle(interpreter);
-                SetFigureColor(interpreter, pt);
-                AddLineNoXProp(pt, interpreter.OperatorCntr);
-                AddFigToDoc(interpreter, pt);
+                txt = new vdText(m_vdDoc);
+                txt.SetUnRegisterDocument(m_vdDoc);
+                txt.setDocumentDefaults();
+                txt.Layer = GetLayer(interpreter, CurLayerName);
+                txt.TextString = text;
+                txt.Height = height;
+                txt.InsertionPoint = pts[0];
+                txt.Rotation = TextAngle(interpreter);
+                SetFigureColor(interpreter, txt);
+                AddLineNoXProp(txt, interpreter.OperatorCntr);
+                AddFigToDoc(interpreter, txt);
             }
         }
 
